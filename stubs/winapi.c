@@ -25,12 +25,6 @@ typedef struct
     char szTypeName[80];
 } SHFILEINFO;
 
-static const char *FileNamePart(const char *sPath)
-{
-    const char *sName = strrchr(sPath, '/');
-    return sName ? sName + 1 : sPath;
-}
-
 // Linux keeps no registry of file types: answer as Windows does for a
 // type that is not registered, "<EXTENSION> File", or "File"
 intptr_t SHGetFileInfo(const char *pszPath, uint32_t dwFileAttributes, SHFILEINFO *psfi, uint32_t cbSizeFileInfo, uint32_t uFlags)
@@ -40,7 +34,8 @@ intptr_t SHGetFileInfo(const char *pszPath, uint32_t dwFileAttributes, SHFILEINF
         return 0;
     if (uFlags & SHGFI_TYPENAME)
     {
-        const char *sExt = strrchr(FileNamePart(pszPath), '.');
+        const char *sName = strrchr(pszPath, '/');
+        const char *sExt = strrchr(sName ? sName : pszPath, '.');
         if (sExt == NULL)
             strcpy(psfi->szTypeName, "File");
         else
