@@ -15,11 +15,11 @@
 
 #define SHGFI_TYPENAME 0x000000400
 
-// SHFILEINFO as Utils.cs declares it
+// SHFILEINFO as Windows lays it out
 typedef struct
 {
     intptr_t hIcon;
-    intptr_t iIcon;
+    int32_t iIcon;
     uint32_t dwAttributes;
     char szDisplayName[260];
     char szTypeName[80];
