@@ -133,7 +133,7 @@ namespace FInfo
                 FI.ShortName = Utils.GetShortFileName(FI.FileName);
                 FI.Sizes.B = FileInfo.Length;
                 FI.Sizes.KB = FileInfo.Length / (double)1024;
-                FI.Sizes.MB = FileInfo.Length / (double)1024 / (double)1024;
+                FI.Sizes.MB = FileInfo.Length / (double)1024 / 1024;
                 FI.Attributes = FileInfo.Attributes;
                 if ((FI.Attributes & FileAttributes.Archive) == FileAttributes.Archive)
                     FI.AttrStrLong += "Archive, ";

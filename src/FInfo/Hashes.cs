@@ -43,7 +43,7 @@ class Hashes
             FileStr.Read(Buffer, 0, BufferSize);
             for (long bCnt = 0; bCnt < BufferSize; bCnt++)
             {
-                Result = ((Result & (long)0xFFFFFF00) / 0x100) & (long)0xFFFFFF ^ CRCTable[Buffer[bCnt] ^ Result & 0xFF];
+                Result = ((Result & 0xFFFFFF00) / 0x100) & 0xFFFFFF ^ CRCTable[Buffer[bCnt] ^ Result & 0xFF];
             }
             Length -= BufferSize;
         }
@@ -66,7 +66,7 @@ class Hashes
     public static string SHA1_File(string sFileName)
     {
         FileStream fsFileStream = File.OpenRead(sFileName);
-        System.Security.Cryptography.SHA1 hashInstance = (System.Security.Cryptography.SHA1) new System.Security.Cryptography.SHA1Managed();
+        System.Security.Cryptography.SHA1 hashInstance = new System.Security.Cryptography.SHA1Managed();
         byte[] hashData = hashInstance.ComputeHash(fsFileStream);
         fsFileStream.Close();
         return BitConverter.ToString(hashData).Replace("-", "").ToUpper();
@@ -75,7 +75,7 @@ class Hashes
     public static string SHA256_File(string sFileName)
     {
         FileStream fsFileStream = File.OpenRead(sFileName);
-        System.Security.Cryptography.SHA256 hashInstance = (System.Security.Cryptography.SHA256) new System.Security.Cryptography.SHA256Managed();
+        System.Security.Cryptography.SHA256 hashInstance = new System.Security.Cryptography.SHA256Managed();
         byte[] hashData = hashInstance.ComputeHash(fsFileStream);
         fsFileStream.Close();
         return BitConverter.ToString(hashData).Replace("-", "").ToUpper();
@@ -84,7 +84,7 @@ class Hashes
     public static string SHA384_File(string sFileName)
     {
         FileStream fsFileStream = File.OpenRead(sFileName);
-        System.Security.Cryptography.SHA384 hashInstance = (System.Security.Cryptography.SHA384)new System.Security.Cryptography.SHA384Managed();
+        System.Security.Cryptography.SHA384 hashInstance = new System.Security.Cryptography.SHA384Managed();
         byte[] hashData = hashInstance.ComputeHash(fsFileStream);
         fsFileStream.Close();
         return BitConverter.ToString(hashData).Replace("-", "").ToUpper();
@@ -93,7 +93,7 @@ class Hashes
     public static string SHA512_File(string sFileName)
     {
         FileStream fsFileStream = File.OpenRead(sFileName);
-        System.Security.Cryptography.SHA512 hashInstance = (System.Security.Cryptography.SHA512)new System.Security.Cryptography.SHA512Managed();
+        System.Security.Cryptography.SHA512 hashInstance = new System.Security.Cryptography.SHA512Managed();
         byte[] hashData = hashInstance.ComputeHash(fsFileStream);
         fsFileStream.Close();
         return BitConverter.ToString(hashData).Replace("-", "").ToUpper();
@@ -102,7 +102,7 @@ class Hashes
     public static string RipeMD160_File(string sFileName)
     {
         FileStream fsFileStream = File.OpenRead(sFileName);
-        System.Security.Cryptography.RIPEMD160 hashInstance = (System.Security.Cryptography.RIPEMD160)new System.Security.Cryptography.RIPEMD160Managed();
+        System.Security.Cryptography.RIPEMD160 hashInstance = new System.Security.Cryptography.RIPEMD160Managed();
         byte[] hashData = hashInstance.ComputeHash(fsFileStream);
         fsFileStream.Close();
         return BitConverter.ToString(hashData).Replace("-", "").ToUpper();
