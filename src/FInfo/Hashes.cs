@@ -30,7 +30,6 @@ class Hashes
         int BufferSize = 4096;
         byte[] Buffer;
         Int64 Result;
-        UInt32 ResultLong;
         
         FileStream FileStr = new FileStream(FileName, FileMode.Open, FileAccess.Read);
         Length = FileStr.Length;
@@ -49,8 +48,7 @@ class Hashes
         }
         FileStr.Close();
         Result = ((Result ^ 0xFFFFFFFF) & 0xFFFFFFFF);
-        ResultLong = (UInt32) Result;
-        return ResultLong.ToString("X");
+        return ((UInt32) Result).ToString("X");
 
     }
 

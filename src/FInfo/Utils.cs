@@ -65,8 +65,7 @@ class Utils
     public static string GetShortFileName(string sLongFileName)
     {
         System.Text.StringBuilder ShortPath = new System.Text.StringBuilder(256);
-        uint uPathBufferSize = (uint)ShortPath.Capacity;
-        GetShortPathName(sLongFileName, ShortPath, uPathBufferSize);
+        GetShortPathName(sLongFileName, ShortPath, (uint)ShortPath.Capacity);
         return ShortPath.ToString();
     }
     #endregion
@@ -81,13 +80,10 @@ class Utils
 
     public static string GetFileOwnerSID(string sFileName)
     {
-        System.Security.Principal.IdentityReference ifrOwner = null;
         System.Security.AccessControl.FileSecurity FileSecurity = new System.Security.AccessControl.FileSecurity(sFileName, System.Security.AccessControl.AccessControlSections.Owner);
         try
         {
-            Type type = Type.GetType("System.Security.Principal.SecurityIdentifier");
-            ifrOwner = FileSecurity.GetOwner(type);
-            return ifrOwner.Value;
+            return FileSecurity.GetOwner(Type.GetType("System.Security.Principal.SecurityIdentifier")).Value;
         }
         catch
         {
@@ -97,13 +93,10 @@ class Utils
 
     public static string GetFileOwnerName(string sFileName)
     {
-        System.Security.Principal.NTAccount NTAccountOwner = null;
         System.Security.AccessControl.FileSecurity FileSecurity = new System.Security.AccessControl.FileSecurity(sFileName, System.Security.AccessControl.AccessControlSections.Owner);
         try
         {
-            Type type = Type.GetType("System.Security.Principal.NTAccount");
-            NTAccountOwner = (System.Security.Principal.NTAccount) FileSecurity.GetOwner(type);
-            return NTAccountOwner.Value;
+            return FileSecurity.GetOwner(Type.GetType("System.Security.Principal.NTAccount")).Value;
         }
         catch
         {
